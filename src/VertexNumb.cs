@@ -76,7 +76,7 @@ namespace VertexNumb
                     for (int i = 0; i < linka.NumberOfVertices; i++)
                     {
                         //vytvoreni point3d vrcholu
-                        Point3d point = ((Curve)linka).GetClosestPointTo(linka.GetPoint3dAt(i), true);
+                        Point3d point = linka.GetClosestPointTo(linka.GetPoint3dAt(i), true);
                         //vypis bodu do konzole
                         WriteVertexInfo(i + 1, point);
                         //Text
